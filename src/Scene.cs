@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.SceneManagement; 
+
+public class Scene : MonoBehaviour
+{
+    public GameObject game;
+    public GameObject rules;
+
+    private bool menage;
+
+    public void onClickedStart()
+    {
+        SceneManager.LoadScene(1);
+    }
+
+    public void Exit()
+    {
+        Application.Quit(); 
+    }
+
+    public void checkRules()
+    {
+        rules.SetActive(true);
+        game.SetActive(false);
+        menage = true;
+    }
+
+    private void Update()
+    {
+        if(menage && Input.GetKeyDown(KeyCode.Escape))
+        {
+            rules.SetActive(false);
+            game.SetActive(true);
+            menage = false;
+        }
+    }
+}
