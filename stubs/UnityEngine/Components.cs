@@ -36,7 +36,7 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             direction = direction * (1 / (float)Math.Sqrt(Vector3.Dot(direction, direction)));
             float nearest = float.MaxValue;
-            foreach (var collider in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled))
+            foreach (var collider in Engine.Shown<Collider>().Where(c => c.enabled))
             {
                 var toCentre = collider.transform.position - origin;
                 float along = Vector3.Dot(toCentre, direction);

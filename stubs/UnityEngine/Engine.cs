@@ -21,7 +21,7 @@ namespace UnityEngine
         public static void Step()
         {
             Time.timeAsDouble += Time.deltaTime;
-            var scripts = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(s => s.enabled).ToList();
+            var scripts = Shown<MonoBehaviour>().Where(s => s.enabled).ToList();
             foreach (var script in scripts.Where(s => !s.started))
             {
                 script.started = true;
@@ -39,7 +39,7 @@ namespace UnityEngine
                 coroutines.Remove(coroutine);
                 Run(coroutine.owner, coroutine.routine);
             }
-            foreach (var agent in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<NavMeshAgent>()).Where(a => a.enabled))
+            foreach (var agent in Shown<NavMeshAgent>().Where(a => a.enabled))
             {
                 agent.Walk();
             }
@@ -56,6 +56,9 @@ namespace UnityEngine
                 SceneManager.builders[SceneManager.loaded]();
             }
         }
+
+        // The components of type T on the scene's shown objects.
+        internal static IEnumerable<T> Shown<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
 
         internal static void Run(MonoBehaviour owner, IEnumerator routine)
         {
