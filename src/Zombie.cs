@@ -80,13 +80,13 @@ public class Zombie : MonoBehaviour
             anim.SetBool("IsAttack", false);
         }
 
-        // This runs every frame while dead, so timeToRespawn is started many times. Only the first
-        // finished one that still sees respawning enabled resets hp.
-        if (hp <= 0 && shotting.respawnZombie == true)
+        // doIt marks the fall, so timeToRespawn is started once; Respawn clears it.
+        if (hp <= 0 && shotting.respawnZombie == true && doIt == false)
         {
             anim.SetBool("IsDed", true);
             nvm.enabled = false;
             cc.enabled = false;
+            doIt = true;
             StartCoroutine("timeToRespawn");
         }
 
@@ -110,13 +110,13 @@ public class Zombie : MonoBehaviour
             cc.enabled = false;
             anim.enabled = false;
         }
-        else if (shotting.respawnZombie == true)
+        else if (shotting.respawnZombie == true && doIt == false)
         {
             nvm.enabled = true;
             cc.enabled = true;
             anim.enabled = true;
         }
-        else if (shotting.respawnZombie == false)
+        else if (shotting.respawnZombie == false || doIt == true)
         {
             if (doIt == true)
             {
@@ -185,6 +185,7 @@ public class Zombie : MonoBehaviour
         nvm.SetDestination(houses[numberOfHome].transform.position);
         transform.position = pos;
         hp = 5;
+        doIt = false;
         diractionToPlayer = Vector3.Distance(player.transform.position, transform.position);
     }
 

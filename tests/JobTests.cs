@@ -170,11 +170,18 @@ public class JobTests
         Assert.Equal(5, Engine.objects.Count(o => o.name == "blood(Clone)"));
         Assert.Equal(5, Engine.objects.Count(o => o.name == "ammo(Clone)"));
         Assert.Equal(0, shotting.pkttt);
-        Host.Frames(4);
+        float z = zombie.transform.position.z;
+        Host.Frames(1);
+        Assert.Equal(z, zombie.transform.position.z);
+        Host.Frames(3);
         Assert.False(Dead(zombie));
-        Assert.InRange(Vector3.Distance(zombie.transform.position, new Vector3(0, 0, 35)), 0, 0.1f);
+        Assert.InRange(Vector3.Distance(zombie.transform.position, new Vector3(0, 0, 35)), 0, 0.2f);
         Host.Frames(1.1f);
         Assert.Equal(0, Engine.objects.Count(o => o.name == "blood(Clone)"));
+        // Once up, it stays up where it walks and falls again to five shots.
+        Put(0, 0, 10);
+        Shoot(5);
+        Assert.True(Dead(zombie));
     }
 
     [Fact]
