@@ -70,7 +70,7 @@ public class Zombie : MonoBehaviour
 
         float distance = Vector3.Distance(player.gameObject.transform.position, gameObject.transform.position);
         // At exactly 3 units neither branch runs, so the attack flag keeps its previous value.
-        if (distance < 3)
+        if (distance < 3 && hp > 0 && doIt == false)
         {
             anim.SetBool("IsAttack", true);
             timeToHurt();

@@ -199,6 +199,10 @@ public class JobTests
         var from = new Vector3(0, 0, -200);
         Assert.Contains(GameObject.FindGameObjectsWithTag("house"), house => Math.Abs(Vector3.Distance(house.transform.position, from)
             - Vector3.Distance(house.transform.position, roaming.transform.position) - 1.6f * 3.5f) < 0.05f);
+        // A fallen zombie bites no more.
+        Shoot(5);
+        Host.Frames(1.6f);
+        Assert.Equal(95, shotting.health);
     }
 
     [Fact]
