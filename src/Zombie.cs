@@ -51,11 +51,11 @@ public class Zombie : MonoBehaviour
         minusHp();
         diractionToPlayer = Vector3.Distance(player.transform.position, transform.position);
 
-        if (diractionToPlayer < 30)
+        if (diractionToPlayer < 30 && nvm.enabled)
         {
             nvm.SetDestination(player.transform.position);
         }
-        else
+        else if (nvm.enabled)
         {
             nvm.SetDestination(houses[numberOfHome].transform.position);
             float a = Vector3.Distance(houses[numberOfHome].transform.position, transform.position);
