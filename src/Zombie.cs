@@ -20,7 +20,7 @@ public class Zombie : MonoBehaviour
     private NavMeshAgent nvm;
     private int hp = 5;
     private int i;
-    private float diractionToPlayer;
+    private float distanceToPlayer;
     private int numberOfHome;
     private float time;
     private bool doIt;
@@ -49,33 +49,31 @@ public class Zombie : MonoBehaviour
     void Update()
     {
         minusHp();
-        diractionToPlayer = Vector3.Distance(player.transform.position, transform.position);
+        distanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
 
-        if (diractionToPlayer < 30 && nvm.enabled)
+        if (distanceToPlayer < 30 && nvm.enabled)
         {
             nvm.SetDestination(player.transform.position);
         }
         else if (nvm.enabled)
         {
             nvm.SetDestination(houses[numberOfHome].transform.position);
-            float a = Vector3.Distance(houses[numberOfHome].transform.position, transform.position);
 
             // The agent picks a new house once within 30 units. This is the same radius at which
             // it switches to chasing the player.
-            if (a < 30)
+            if (Vector3.Distance(houses[numberOfHome].transform.position, transform.position) < 30)
             {
                 numberOfHome = UnityEngine.Random.Range(0, 30);
             }           
         }
 
-        float distance = Vector3.Distance(player.gameObject.transform.position, gameObject.transform.position);
         // At exactly 3 units neither branch runs, so the attack flag keeps its previous value.
-        if (distance < 3 && hp > 0 && doIt == false)
+        if (distanceToPlayer < 3 && hp > 0 && doIt == false)
         {
             anim.SetBool("IsAttack", true);
             timeToHurt();
         }
-        else if (distance > 3)
+        else if (distanceToPlayer > 3)
         {
             anim.SetBool("IsAttack", false);
         }
@@ -186,7 +184,7 @@ public class Zombie : MonoBehaviour
         transform.position = pos;
         hp = 5;
         doIt = false;
-        diractionToPlayer = Vector3.Distance(player.transform.position, transform.position);
+        distanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
     }
 
     IEnumerator timeToRespawn()
