@@ -6,7 +6,7 @@ public class Scene : MonoBehaviour
     public GameObject game;
     public GameObject rules;
 
-    private bool menage;
+    private bool rulesShown;
 
     public void onClickedStart()
     {
@@ -22,16 +22,16 @@ public class Scene : MonoBehaviour
     {
         rules.SetActive(true);
         game.SetActive(false);
-        menage = true;
+        rulesShown = true;
     }
 
     private void Update()
     {
-        if(menage && Input.GetKeyDown(KeyCode.Escape))
+        if(rulesShown && Input.GetKeyDown(KeyCode.Escape))
         {
             rules.SetActive(false);
             game.SetActive(true);
-            menage = false;
+            rulesShown = false;
         }
     }
 }
