@@ -18,7 +18,7 @@ public class Shotting : MonoBehaviour
     public float health = 100f;
     public int pkttt = 0;
 
-    private bool tak = true;
+    private bool boxClosed = true;
     public bool respawnZombie = true;
     private bool obrot;
     private bool isStoped;
@@ -35,7 +35,7 @@ public class Shotting : MonoBehaviour
 
     private Quaternion rota;
 
-    private int pktt = 3;
+    private int kills = 3;
     public bool red = true;
 
     public GameObject ammo;
@@ -142,11 +142,11 @@ public class Shotting : MonoBehaviour
             textK.SetActive(true);
         }
 
-        // pkttt is written by Zombie each time a zombie dies after the box is opened, and pktt
+        // pkttt is written by Zombie each time a zombie dies after the box is opened, and kills
         // mirrors it for the kill text and the win check.
-        pktt = pkttt;
+        kills = pkttt;
 
-        killTetx.text = ("KILLS TO WIN: " + pktt + "/16");
+        killTetx.text = ("KILLS TO WIN: " + kills + "/16");
 
         // The slid positions are reapplied every frame, so the cards move only while winBoxPos.y
         // or winBoxPosII.y is still rising.
@@ -170,9 +170,9 @@ public class Shotting : MonoBehaviour
             {
                 // Zombies are destroyed only once the card has reached the centre. Until then they
                 // keep moving and attacking.
-                foreach (GameObject i in zombie)
+                foreach (GameObject enemy in zombie)
                 {
-                    Destroy(i);
+                    Destroy(enemy);
                 }
                 Cursor.visible = true;
                 Cursor.lockState = CursorLockMode.None;
@@ -289,7 +289,7 @@ public class Shotting : MonoBehaviour
         if (distanceToTarget < 3)
         {
             isNear = true;
-            if (tak == true)
+            if (boxClosed == true)
             {
                 pressText.SetActive(true);
             }
@@ -301,14 +301,14 @@ public class Shotting : MonoBehaviour
         {
             boxAnim.SetBool("Open", true);
             pressText.SetActive(false);
-            tak = false;
+            boxClosed = false;
             respawnZombie = false;
 
         }
 
         // The win card slides like the lose card, and input is disabled only once it reaches the
         // centre.
-        if (pktt >= 16)
+        if (kills >= 16)
         {
             
             if (winBoxPos.y <= winBoxPosCenter.y)
