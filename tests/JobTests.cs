@@ -1,5 +1,5 @@
-// One short test for each job in ../shared/JOBS.md, through the scenes that example/ builds and its commands,
-// then the rules the jobs rest on. The stand-in engine's state is static, so the tests run one at a time.
+// One short test for each job that the scripts offer a player, through the scenes that example/ builds and its
+// commands, then the rules the jobs rest on. The stand-in engine's state is static, so the tests run one at a time.
 using System;
 using System.Linq;
 using UnityEngine;
