@@ -30,7 +30,7 @@ public class Shotting : MonoBehaviour
 
     private Vector3 pos;
     private Vector3 winBoxPos;
-    private Vector3 winBoxPosII;
+    private Vector3 loseBoxPos;
     private Vector3 winBoxPosCenter;
 
     private Quaternion rota;
@@ -107,7 +107,7 @@ public class Shotting : MonoBehaviour
         // slide up to winBoxPosCenter. Example: with a 1080-pixel screen they start at y = -2160
         // and stop near 540.
         winBoxPos = new Vector3(winButton.transform.position.x, Screen.height - Screen.height - Screen.height * 2, 0);
-        winBoxPosII = new Vector3(winButton.transform.position.x, Screen.height - Screen.height - Screen.height * 2, 0);
+        loseBoxPos = new Vector3(winButton.transform.position.x, Screen.height - Screen.height - Screen.height * 2, 0);
         winBoxPosCenter = new Vector3(winButton.transform.position.x, Screen.height - 0.5f * Screen.height, 0);
         rota = mainCamera.transform.rotation;
         audioS = gameObject.GetComponent<AudioSource>();
@@ -117,7 +117,7 @@ public class Shotting : MonoBehaviour
         // least 51 entries or indexing it throws.
         rand = Random.Range(0, 51);
         winButton.transform.position = winBoxPos;
-        loseBox.transform.position = winBoxPosII;
+        loseBox.transform.position = loseBoxPos;
         // rota.x is overwritten with a raw angle, not a quaternion component. From here on it is
         // only read back through Quaternion.Euler as a pitch in degrees.
         rota.x = -112f;
@@ -149,9 +149,9 @@ public class Shotting : MonoBehaviour
         killTetx.text = ("KILLS TO WIN: " + kills + "/16");
 
         // The slid positions are reapplied every frame, so the cards move only while winBoxPos.y
-        // or winBoxPosII.y is still rising.
+        // or loseBoxPos.y is still rising.
         winButton.transform.position = winBoxPos;
-        loseBox.transform.position = winBoxPosII;
+        loseBox.transform.position = loseBoxPos;
 
         if (health <= 0)
         {
@@ -160,11 +160,11 @@ public class Shotting : MonoBehaviour
             plane.SetActive(false);
             celownik.SetActive(false);
             red = false;
-            if (winBoxPosII.y <= winBoxPosCenter.y)
+            if (loseBoxPos.y <= winBoxPosCenter.y)
             {
                 // At 3000 px/s the lose card covers the 3240 px from -2160 to 1080 (half of a
                 // 1080-pixel screen is 540 below it) in about 1.1 s.
-                winBoxPosII.y += 3000 * Time.deltaTime;
+                loseBoxPos.y += 3000 * Time.deltaTime;
             }
             else
             {
