@@ -23,7 +23,7 @@ public class Zombie : MonoBehaviour
     private float distanceToPlayer;
     private int numberOfHome;
     private float time;
-    private bool doIt;
+    private bool fallen;
 
     void Start()
     {
@@ -42,7 +42,7 @@ public class Zombie : MonoBehaviour
         nvm.enabled = true;
         cc.enabled = true;
         anim.enabled = true;
-        doIt = false;
+        fallen = false;
 
     }
 
@@ -68,7 +68,7 @@ public class Zombie : MonoBehaviour
         }
 
         // At exactly 3 units neither branch runs, so the attack flag keeps its previous value.
-        if (distanceToPlayer < 3 && hp > 0 && doIt == false)
+        if (distanceToPlayer < 3 && hp > 0 && fallen == false)
         {
             anim.SetBool("IsAttack", true);
             timeToHurt();
@@ -78,20 +78,20 @@ public class Zombie : MonoBehaviour
             anim.SetBool("IsAttack", false);
         }
 
-        // doIt marks the fall, so timeToRespawn is started once; Respawn clears it.
-        if (hp <= 0 && shotting.respawnZombie == true && doIt == false)
+        // fallen is set when the zombie falls, so timeToRespawn starts once a fall; Respawn clears it.
+        if (hp <= 0 && shotting.respawnZombie == true && fallen == false)
         {
             anim.SetBool("IsDed", true);
             nvm.enabled = false;
             cc.enabled = false;
-            doIt = true;
+            fallen = true;
             StartCoroutine("timeToRespawn");
         }
 
         
 
         // Setting hp to 900 makes this branch run only once per zombie, so each kill adds exactly
-        // one to pkttt. doIt keeps the body disabled afterwards.
+        // one to pkttt. fallen keeps the body disabled afterwards.
         if (shotting.respawnZombie == false && hp <= 0)
         {
             shotting.pkttt += 1;
@@ -99,7 +99,7 @@ public class Zombie : MonoBehaviour
             nvm.enabled = false;
             cc.enabled = false;
             hp = 900;
-            doIt = true;
+            fallen = true;
         }
 
         if(shotting.stopGame == true)
@@ -108,21 +108,21 @@ public class Zombie : MonoBehaviour
             cc.enabled = false;
             anim.enabled = false;
         }
-        else if (shotting.respawnZombie == true && doIt == false)
+        else if (shotting.respawnZombie == true && fallen == false)
         {
             nvm.enabled = true;
             cc.enabled = true;
             anim.enabled = true;
         }
-        else if (shotting.respawnZombie == false || doIt == true)
+        else if (shotting.respawnZombie == false || fallen == true)
         {
-            if (doIt == true)
+            if (fallen == true)
             {
                 nvm.enabled = false;
                 cc.enabled = false;
                 anim.enabled = true;
             }
-            else if (doIt == false)
+            else if (fallen == false)
             {
                 nvm.enabled = true;
                 cc.enabled = true;
@@ -183,7 +183,7 @@ public class Zombie : MonoBehaviour
         nvm.SetDestination(houses[numberOfHome].transform.position);
         transform.position = pos;
         hp = 5;
-        doIt = false;
+        fallen = false;
         distanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
     }
 
